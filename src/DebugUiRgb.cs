@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DebugUiRgb : MonoBehaviour {
+
+    void Start()
+    {
+        Destroy(gameObject);
+    }
+}

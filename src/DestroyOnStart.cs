@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DestroyOnStart : MonoBehaviour
+{
+    void Start() {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public abstract class GameScript : MonoBehaviour
+{
+    public abstract void Run();
+}
