@@ -399,6 +399,15 @@ namespace UnityEngine
             return new Vector3(unrotated.x / localScale.x, unrotated.y / localScale.y, unrotated.z / localScale.z);
         }
 
+        public bool IsChildOf(Transform ancestor)
+        {
+            for (Transform t = this; t != null; t = t.parentTransform)
+            {
+                if (t == ancestor) return true;
+            }
+            return false;
+        }
+
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public void Rotate(Vector3 eulers)

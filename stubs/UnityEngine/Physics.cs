@@ -167,7 +167,7 @@ namespace UnityEngine
             collisionFlags = CollisionFlags.None;
             transform.position += motion;
             var hits = new List<ControllerColliderHit>();
-            foreach (Collider other in Physics.Solids().Where(c => c.transform.root != transform.root))
+            foreach (Collider other in Physics.Solids().Where(c => !c.transform.IsChildOf(transform)))
             {
                 Box me = bounds, it = other.bounds;
                 if (!me.Overlaps(it)) continue;
@@ -232,7 +232,7 @@ namespace UnityEngine
                 Vector3 step = Vector3.zero;
                 Box.Set(ref step, axis, Box.Get(velocity, axis) * dt);
                 transform.position += step;
-                foreach (Collider other in Physics.Solids().Where(c => c.transform.root != transform.root))
+                foreach (Collider other in Physics.Solids().Where(c => !c.transform.IsChildOf(transform)))
                 {
                     foreach (Collider mine in own)
                     {
