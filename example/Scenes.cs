@@ -151,7 +151,7 @@ public static class Scenes
         movement.maxWalkingSpeed = 4;
         movement.airBonusAcceleration = 6;
         movement.airBonusMaxSpeed = 2;
-        movement.jumpSpeed = 3;
+        movement.jumpSpeed = 6;
         player.GetComponent<GroundCheck>().groundMask = GroundMask;
         var selection = player.GetComponent<DetectSelection>();
         selection.minimumDistance = 3;
