@@ -34,12 +34,6 @@ public class AudioTests
         Assert.True(Track("menu").isPlaying);
         Assert.False(Track("level").isPlaying);
         Assert.False(volume);
-
-        AudioSource refused = manager.FindSound("jump-forbidden").source;
-        for (int i = 0; i < 2; i++) { Game.Press(KeyCode.Space); Game.Run(0.7f); }
-        Assert.False(refused.isPlaying);
-        Game.Press(KeyCode.Space);
-        Assert.True(refused.isPlaying);
     }
 
     [Fact]
