@@ -11,7 +11,7 @@ public class AudioTests
     static void Skip(float seconds) { for (; seconds > 0; seconds -= 0.5f) Host.Frame(0.5f); }
 
     [Fact]
-    public void OneManagerPlaysSceneTracksTriggersAndSounds()
+    public void OneManagerPlaysSceneAndTriggerTracks()
     {
         Game.Load(1);
         Game.Run(0.1f);
