@@ -242,6 +242,8 @@ namespace UnityEngine
                         float depth = moving > 0 ? Box.Get(a.max, axis) - Box.Get(b.min, axis) : Box.Get(b.max, axis) - Box.Get(a.min, axis);
                         Vector3 back = Vector3.zero;
                         Box.Set(ref back, axis, moving > 0 ? -depth : depth);
+                        // An overlap deeper than this step's move was there before it: leave by the shortest way.
+                        if (depth > Mathf.Abs(moving) + 1e-4f) back = Physics.ShortestPush(a, b);
                         transform.position += back;
                         PhysicMaterial m = mine.Surface, o = other.Surface;
                         float bounce = PhysicMaterial.Combine(m.bounciness, m.bounceCombine, o.bounciness, o.bounceCombine);
