@@ -33,7 +33,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { World.QueueDestroy(obj); }
-        public static void Destroy(Object obj, float t) { World.QueueDestroy(obj); }
         public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { World.DestroyNow(obj); }
 
@@ -286,8 +285,6 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position, scale = lossyScale;
@@ -407,8 +404,6 @@ namespace UnityEngine
             }
             return false;
         }
-
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public void Rotate(Vector3 eulers)
         {

@@ -141,14 +141,12 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public Vector3 moveDirection { get; internal set; }
-        public float moveLength { get; internal set; }
     }
 
     // The capsule is taken as the box around it.
@@ -176,8 +174,7 @@ namespace UnityEngine
                 collisionFlags |= push.y > 0 ? CollisionFlags.Below : push.y < 0 ? CollisionFlags.Above : CollisionFlags.Sides;
                 hits.Add(new ControllerColliderHit
                 {
-                    controller = this, collider = other, normal = push.normalized,
-                    point = it.Closest(me.center), moveDirection = motion.normalized, moveLength = motion.magnitude
+                    collider = other, normal = push.normalized, point = it.Closest(me.center), moveDirection = motion.normalized
                 });
             }
             foreach (ControllerColliderHit hit in hits) World.Send(gameObject, "OnControllerColliderHit", hit);

@@ -114,7 +114,6 @@ namespace UnityEngine
         public float intensity = 1f;
         public Color color = Color.white;
         public float spotAngle = 30f;
-        public float range = 10f;
     }
 
     public enum ParticleSystemSimulationSpace { Local, World, Custom }
