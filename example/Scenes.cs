@@ -126,7 +126,7 @@ public static class Scenes
         return button;
     }
 
-    static ColorCheckRigParts ColorCamera(Transform parent, float height, float far)
+    static Camera ColorCamera(Transform parent, float height, float far)
     {
         var rig = Make("ColorCheckRig", parent, typeof(Camera));
         rig.transform.localPosition = new Vector3(0, height, 0);
@@ -134,10 +134,8 @@ public static class Scenes
         var camera = rig.GetComponent<Camera>();
         camera.targetTexture = new RenderTexture(8, 8, 0);
         camera.farClipPlane = far;
-        return new ColorCheckRigParts { rig = rig, texture = camera.targetTexture };
+        return camera;
     }
-
-    struct ColorCheckRigParts { public GameObject rig; public RenderTexture texture; }
 
     public static GameObject Player()
     {
@@ -157,9 +155,9 @@ public static class Scenes
         selection.minimumDistance = 3;
         selection.deviceMask = 1 << DeviceLayer;
 
-        ColorCheckRigParts colorRig = ColorCamera(player.transform, -0.9f, 100);
-        player.GetComponent<ColorCheckPlayer>().colorCheckTexture = colorRig.texture;
-        Make("Light", colorRig.rig.transform, typeof(Light)).GetComponent<Light>().intensity = 2;
+        Camera colorRig = ColorCamera(player.transform, -0.9f, 100);
+        player.GetComponent<ColorCheckPlayer>().colorCheckTexture = colorRig.targetTexture;
+        Make("Light", colorRig.transform, typeof(Light)).GetComponent<Light>().intensity = 2;
 
         var wrapper = Make("MainCameraMainMenuWrapper", player.transform, typeof(CameraMovementTopView));
         wrapper.GetComponent<CameraMovementTopView>().playerBody = player.transform;
@@ -374,7 +372,7 @@ public static class Scenes
         cube.transform.position = position;
         var body = Block("Body", Vector3.zero, Vector3.one * 0.5f, Color.white, CubeLayer, cube.transform);
         body.tag = "TheCube";
-        cube.GetComponent<ColorCheckCube>().colorCheckTexture = ColorCamera(cube.transform, 0, 2).texture;
+        cube.GetComponent<ColorCheckCube>().colorCheckTexture = ColorCamera(cube.transform, 0, 2).targetTexture;
         var controller = cube.GetComponent<CubeController>();
         controller.m_attractionSpeed = 10;
         controller.m_grabDistance = 2;

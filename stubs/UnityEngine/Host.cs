@@ -290,14 +290,9 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            Type[] rect = source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0];
+            var copy = new GameObject(source.name, rect) { tag = source.tag, layer = source.layer };
             copy.SetActive(source.activeSelf);
-            if (source.transform is RectTransform)
-            {
-                copy.components.Remove(copy.transform);
-                typeof(GameObject).GetProperty("transform").SetValue(copy, new RectTransform());
-                copy.Attach(copy.transform);
-            }
             map[source] = copy;
             map[source.transform] = copy.transform;
             foreach (Component c in source.components.Where(c => !(c is Transform)))

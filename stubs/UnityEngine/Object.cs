@@ -270,7 +270,7 @@ namespace UnityEngine
         Vector3 localPos = Vector3.zero;
         Quaternion localRot = Quaternion.identity;
         Vector3 eulerHint = Vector3.zero;
-        Transform parentTransform;
+        [NonSerialized] Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localScale = Vector3.one;
 

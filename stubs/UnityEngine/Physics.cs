@@ -17,13 +17,16 @@ namespace UnityEngine
         }
 
         // The axis-aligned box around a local box carried by a transform.
-        public static Box Around(Transform t, Vector3 center, Vector3 size)
+        public static Box Around(Transform t, Vector3 center, Vector3 size) { return Around(t.TransformPoint, center, size); }
+
+        // The axis-aligned box around a local box whose corners toWorld places.
+        public static Box Around(Func<Vector3, Vector3> toWorld, Vector3 center, Vector3 size)
         {
             var box = new Box { min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue };
             for (int i = 0; i < 8; i++)
             {
                 var corner = new Vector3(center.x + size.x * ((i & 1) - 0.5f), center.y + size.y * (((i >> 1) & 1) - 0.5f), center.z + size.z * (((i >> 2) & 1) - 0.5f));
-                Vector3 p = t.TransformPoint(corner);
+                Vector3 p = toWorld(corner);
                 box.min = Vector3.Min(box.min, p);
                 box.max = Vector3.Max(box.max, p);
             }
@@ -100,13 +103,13 @@ namespace UnityEngine
         {
             get
             {
-                if (instance == null) instance = sharedMaterial == null ? new PhysicMaterial() : (PhysicMaterial)MemberwiseClone(sharedMaterial);
+                if (instance == null) instance = sharedMaterial == null ? new PhysicMaterial() : Copy(sharedMaterial);
                 return instance;
             }
             set { instance = value; }
         }
 
-        static object MemberwiseClone(PhysicMaterial m)
+        static PhysicMaterial Copy(PhysicMaterial m)
         {
             return new PhysicMaterial { staticFriction = m.staticFriction, dynamicFriction = m.dynamicFriction, bounciness = m.bounciness, frictionCombine = m.frictionCombine, bounceCombine = m.bounceCombine };
         }
@@ -328,10 +331,7 @@ namespace UnityEngine
 
         public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = DefaultRaycastLayers)
         {
-            var probe = new GameObject("CheckBox");
-            probe.transform.rotation = orientation;
-            Box box = Box.Around(probe.transform, center, halfExtents * 2f);
-            World.DestroyNow(probe);
+            Box box = Box.Around(p => center + orientation * p, Vector3.zero, halfExtents * 2f);
             return OnLayers(layerMask).Any(c => c.bounds.Overlaps(box));
         }
 
