@@ -33,7 +33,7 @@ public class TileScaler : MonoBehaviour
     }
 
     protected Vector2 GetTextureScale(Material mat) {
-        return new Vector2(1f, mat.mainTexture.width / mat.mainTexture.height);
+        return new Vector2(1f, (float)mat.mainTexture.width / mat.mainTexture.height);
     }
 
     protected Vector2 GetQuadTiling(Material mat, float scaleHoriz, float scaleVerti)

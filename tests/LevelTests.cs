@@ -200,10 +200,12 @@ public class LevelTests
     [Fact]
     public void SceneDressingTilesTexturesExtendsWallsAndCleansUp()
     {
-        GameObject floor = null, quad = null, cylinder = null, round = null, cube = null, wall = null, pipe = null, kept = null;
+        GameObject floor = null, tall = null, quad = null, cylinder = null, round = null, cube = null, wall = null, pipe = null, kept = null;
         Stage(() =>
         {
             floor = Dressed(typeof(TileScalerFloor), new Vector3(10, 0, 20), new Vector3(20, 10, 1));
+            tall = Dressed(typeof(TileScalerFloor), new Vector3(10, 0, 20), new Vector3(20, 10, 1));
+            tall.GetComponent<Renderer>().sharedMaterial.mainTexture = new Texture2D(150, 300);
             quad = Dressed(typeof(TileScalerQuadPlane), new Vector3(4, 6, 0), new Vector3(2, 3, 1));
             cylinder = Dressed(typeof(TileScalerCylinder), Vector3.zero, new Vector3(2, 3, 2));
             round = Dressed(typeof(TileScalerCylinderPlatform), Vector3.zero, new Vector3(4, 2, 2), "Side", "Top", "Bottom");
@@ -219,6 +221,7 @@ public class LevelTests
         });
         Game.Run(0.1f);
         Assert.Equal("(2.00, 1.00) (0.50, 2.00)", Tiling(floor));
+        Assert.Equal("(2.00, 0.50) (0.50, 1.00)", Tiling(tall));
         Assert.Equal("(2.00, 3.00) (2.00, 2.00)", Tiling(quad));
         Assert.Equal("(3.00, 5.73) (0.00, 0.00)", Tiling(cylinder));
         Assert.Equal("(3.00, 3.82) (0.00, 0.00)", Tiling(round, "Side"));

@@ -177,6 +177,9 @@ public class PowerTests
         Go(X(2), -2);
         Game.Run(0.1f);
         Assert.Equal(0, Time.timeScale);
+        Game.Press(KeyCode.Escape);
+        Game.Press(KeyCode.Escape);
+        Assert.Equal(0, Time.timeScale);
 
         // On ice the player slides on until the cube reaches magenta.
         Go(X(3), -2);
