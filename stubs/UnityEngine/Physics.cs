@@ -152,7 +152,8 @@ namespace UnityEngine
         public Vector3 moveDirection { get; internal set; }
     }
 
-    // The capsule is taken as the box around it.
+    // The capsule is taken as the box around it. Like Unity's, it keeps skinWidth from what it
+    // touches, and pushes out of what its own motion runs into and of static colliders only.
     public class CharacterController : Collider
     {
         public float height = 2f;
@@ -162,16 +163,18 @@ namespace UnityEngine
         public CollisionFlags collisionFlags { get; private set; }
 
         internal override Box bounds { get { return Box.Around(transform, center, new Vector3(2 * radius, height, 2 * radius)); } }
+        Box skinned { get { return Box.Around(transform, center, new Vector3(2 * radius, height, 2 * radius) + Vector3.one * 2 * skinWidth); } }
 
         public CollisionFlags Move(Vector3 motion)
         {
             collisionFlags = CollisionFlags.None;
+            Box before = bounds;
             transform.position += motion;
             var hits = new List<ControllerColliderHit>();
             foreach (Collider other in Physics.Solids().Where(c => !c.transform.IsChildOf(transform)))
             {
-                Box me = bounds, it = other.bounds;
-                if (!me.Overlaps(it)) continue;
+                Box me = skinned, it = other.bounds;
+                if (!me.Overlaps(it) || (other.attachedRigidbody && before.Overlaps(it))) continue;
                 Vector3 push = Physics.ShortestPush(me, it);
                 transform.position += push;
                 collisionFlags |= push.y > 0 ? CollisionFlags.Below : push.y < 0 ? CollisionFlags.Above : CollisionFlags.Sides;
@@ -247,7 +250,8 @@ namespace UnityEngine
                         transform.position += back;
                         PhysicMaterial m = mine.Surface, o = other.Surface;
                         float bounce = PhysicMaterial.Combine(m.bounciness, m.bounceCombine, o.bounciness, o.bounceCombine);
-                        Box.Set(ref velocity, axis, -Box.Get(velocity, axis) * bounce);
+                        // Only the part of the velocity that points into the collider is reflected.
+                        if (Box.Get(velocity, axis) * moving > 0) Box.Set(ref velocity, axis, -Box.Get(velocity, axis) * bounce);
                         if (axis == 1 && moving < 0)
                         {
                             grounded = true;
