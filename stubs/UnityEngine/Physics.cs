@@ -162,8 +162,9 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public CollisionFlags collisionFlags { get; private set; }
 
-        internal override Box bounds { get { return Box.Around(transform, center, new Vector3(2 * radius, height, 2 * radius)); } }
-        Box skinned { get { return Box.Around(transform, center, new Vector3(2 * radius, height, 2 * radius) + Vector3.one * 2 * skinWidth); } }
+        Vector3 size { get { return new Vector3(2 * radius, height, 2 * radius); } }
+        internal override Box bounds { get { return Box.Around(transform, center, size); } }
+        Box skinned { get { return Box.Around(transform, center, size + Vector3.one * 2 * skinWidth); } }
 
         public CollisionFlags Move(Vector3 motion)
         {
