@@ -166,9 +166,11 @@ public class PlayerTests
             crusher.transform.position = Vector3.up * 5;
             crusher.GetComponent<Rigidbody>().isKinematic = true;
             Game.Run(0.1f);
-            for (int i = 1; i <= 20; i++)
+            // Slower than the controller's skin: 0.02 a frame until the crusher reaches the CrushCheck trigger.
+            int frames = Mathf.CeilToInt((4.5f - p.Find("CrushCheck").position.y - 0.15f) / 0.02f);
+            for (int i = 1; i <= frames; i++)
             {
-                crusher.GetComponent<Rigidbody>().MovePosition(Vector3.up * (5 - 0.2f * i));
+                crusher.GetComponent<Rigidbody>().MovePosition(Vector3.up * (5 - 0.02f * i));
                 Host.Frame();
             }
             Assert.True(AudioManager.instance.FindSound("crushed").source.isPlaying);

@@ -169,7 +169,7 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion)
         {
             collisionFlags = CollisionFlags.None;
-            Box before = bounds;
+            Box before = skinned;
             transform.position += motion;
             var hits = new List<ControllerColliderHit>();
             foreach (Collider other in Physics.Solids().Where(c => !c.transform.IsChildOf(transform)))
