@@ -14,7 +14,7 @@ public class TileScaler : MonoBehaviour
         }
         float factorHauteurVerti2 = extraScaleFactor * factorHauteurVerti;
 
-        float x = Mathf.Max(Mathf.Round((scaleHoriz * factorCirconHoriz2)), 1);
+        float x = Mathf.Max(Mathf.Round((scaleHoriz * Mathf.Abs(factorCirconHoriz2))), 1) * Mathf.Sign(factorCirconHoriz2);
         float y = factorHauteurVerti2 * x / factorCirconHoriz2 * scaleVerti / scaleHoriz;
         return new Vector2(x, y);
     }

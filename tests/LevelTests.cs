@@ -200,7 +200,7 @@ public class LevelTests
     [Fact]
     public void SceneDressingTilesTexturesExtendsWallsAndCleansUp()
     {
-        GameObject floor = null, tall = null, quad = null, cylinder = null, round = null, cube = null, wall = null, pipe = null, kept = null;
+        GameObject floor = null, tall = null, quad = null, cylinder = null, flipped = null, round = null, cube = null, wall = null, pipe = null, kept = null;
         Stage(() =>
         {
             floor = Dressed(typeof(TileScalerFloor), new Vector3(10, 0, 20), new Vector3(20, 10, 1));
@@ -208,6 +208,8 @@ public class LevelTests
             tall.GetComponent<Renderer>().sharedMaterial.mainTexture = new Texture2D(150, 300);
             quad = Dressed(typeof(TileScalerQuadPlane), new Vector3(4, 6, 0), new Vector3(2, 3, 1));
             cylinder = Dressed(typeof(TileScalerCylinder), Vector3.zero, new Vector3(2, 3, 2));
+            flipped = Dressed(typeof(TileScalerCylinder), Vector3.zero, new Vector3(2, 3, 2));
+            flipped.GetComponent<TileScalerCylinder>().flipXaxis = true;
             round = Dressed(typeof(TileScalerCylinderPlatform), Vector3.zero, new Vector3(4, 2, 2), "Side", "Top", "Bottom");
             cube = Dressed(typeof(TileScalerCubePlatform), new Vector3(10.25f, 0, 20.75f), new Vector3(2.5f, 4, 1.5f), "X1", "X2", "Z1", "Z2", "Top", "Bottom");
             wall = Dressed(typeof(WallVerticalExtender), new Vector3(0, 2, 0), new Vector3(1, 4, 1));
@@ -224,6 +226,7 @@ public class LevelTests
         Assert.Equal("(2.00, 0.50) (0.50, 1.00)", Tiling(tall));
         Assert.Equal("(2.00, 3.00) (2.00, 2.00)", Tiling(quad));
         Assert.Equal("(3.00, 5.73) (0.00, 0.00)", Tiling(cylinder));
+        Assert.Equal("(-3.00, 5.73) (0.00, 0.00)", Tiling(flipped));
         Assert.Equal("(3.00, 3.82) (0.00, 0.00)", Tiling(round, "Side"));
         Assert.Equal("(4.00, 2.00) (0.00, 0.00)", Tiling(round, "Top"));
         Assert.Equal("(1.50, 4.00) (10.25, 0.00)", Tiling(cube, "X1"));
