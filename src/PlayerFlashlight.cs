@@ -153,6 +153,7 @@ public class PlayerFlashlight : MonoBehaviour
                     StopCoroutine(moveCoroutine);
                 }
 
+                currentPositionState = PositionState.GOING_DOWN;
                 moveCoroutine = StartCoroutine(MoveFlashlightDown());
             }
             TurnLightOn();     

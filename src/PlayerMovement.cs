@@ -160,8 +160,9 @@ public class PlayerMovement : MonoBehaviour
             // Clamp horizontal speed so it doesn't exceed limit
             if (velocityAirBonus.magnitude > adaptedMaxSpeed)
             {
-                velocityAirBonus.x *= adaptedMaxSpeed / velocityAirBonus.magnitude;
-                velocityAirBonus.z *= adaptedMaxSpeed / velocityAirBonus.magnitude;
+                float factor = adaptedMaxSpeed / velocityAirBonus.magnitude;
+                velocityAirBonus.x *= factor;
+                velocityAirBonus.z *= factor;
             }
             return;
         }
@@ -197,8 +198,9 @@ public class PlayerMovement : MonoBehaviour
             // Clamp horizontal speed so it doesn't exceed max threshold
             if (vCur.magnitude > maxSpeed)
             {
-                vCur.x *= maxSpeed / vCur.magnitude;
-                vCur.z *= maxSpeed / vCur.magnitude;
+                float factor = maxSpeed / vCur.magnitude;
+                vCur.x *= factor;
+                vCur.z *= factor;
             }
         }
         // Deccelerate case
@@ -209,8 +211,9 @@ public class PlayerMovement : MonoBehaviour
             // Clamp horizontal speed so it's not below max
             if (vCur.magnitude < maxSpeed)
             {
-                vCur.x *= maxSpeed / vCur.magnitude;
-                vCur.z *= maxSpeed / vCur.magnitude;
+                float factor = maxSpeed / vCur.magnitude;
+                vCur.x *= factor;
+                vCur.z *= factor;
             }
         }
 
@@ -219,8 +222,9 @@ public class PlayerMovement : MonoBehaviour
             && maxWalkingSpeed < vCur.magnitude
             && vCur.magnitude <= runningFactor * maxWalkingSpeed)
         {
-            vCur.x *= maxWalkingSpeed / vCur.magnitude;
-            vCur.z *= maxWalkingSpeed / vCur.magnitude;
+            float factor = maxWalkingSpeed / vCur.magnitude;
+            vCur.x *= factor;
+            vCur.z *= factor;
         }
 
         // Update lateral velocity

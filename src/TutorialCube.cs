@@ -42,6 +42,7 @@ public class TutorialCube : MonoBehaviour
         if (!attractTutorialDone && Input.GetKeyDown(CubeController.KEY_FOR_ATTRACTING))
         {
             attractTutorialDone = true;
+            CancelInvoke();
             EndTutorialAttract();
             Invoke("StartTutorialThrow", 0.5f);
         }

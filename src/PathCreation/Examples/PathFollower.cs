@@ -25,6 +25,12 @@ namespace PathCreation.Examples {
             }
         }
 
+        void OnDestroy() {
+            if (pathCreator != null) {
+                pathCreator.pathUpdated -= OnPathChanged;
+            }
+        }
+
         void Update() {
             if (pathCreator != null) {
                 // The distance grows without limit, and endOfPathInstruction decides how distances
