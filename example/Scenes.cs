@@ -166,7 +166,7 @@ public static class Scenes
         mainCamera.transform.localPosition = new Vector3(0, 0.6f, 0);
         mainCamera.GetComponent<Camera>().farClipPlane = 30;
         var look = mainCamera.GetComponent<CameraMovement>();
-        look.mouseSensitivity = 100;
+        look.mouseSensitivity = 100f / 60f;
         look.playerBody = player.transform;
 
         var flashlight = Make("Flashlight", player.transform, typeof(Light), typeof(PlayerFlashlight)).GetComponent<PlayerFlashlight>();

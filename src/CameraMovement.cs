@@ -30,7 +30,8 @@ public class CameraMovement : MonoBehaviour
 
     public static void UnlockCamera()
     {
-        lockCamera = false;
+        // Closing the menu keeps the camera locked while the top view shows.
+        lockCamera = CameraMovementTopView.TopViewIsShowing();
     }
     public static void LockCamera()
     {
@@ -45,8 +46,8 @@ public class CameraMovement : MonoBehaviour
 
         if (!lockCamera)
         {
-            float mouseXInput = Input.GetAxis("Mouse X") * mouseSensitivity * Time.unscaledDeltaTime;
-            float mouseYInput = Input.GetAxis("Mouse Y") * mouseSensitivity * Time.unscaledDeltaTime;
+            float mouseXInput = Input.GetAxis("Mouse X") * mouseSensitivity;
+            float mouseYInput = Input.GetAxis("Mouse Y") * mouseSensitivity;
 
             cameraRotation -= mouseYInput;
             cameraRotation = Mathf.Clamp(cameraRotation, -60, 60);

@@ -75,6 +75,15 @@ public class CameraMovementTopView : MonoBehaviour
     #endregion
 
     /// <summary>
+    /// True from the start of the climb until the rig lands back at the player.
+    /// </summary>
+    public static bool TopViewIsShowing()
+    {
+        CameraMovementTopView topView = FindObjectOfType<CameraMovementTopView>();
+        return topView != null && topView.currentState != State.IN_GAME;
+    }
+
+    /// <summary>
     /// Returns the speed that covers the player-to-sky distance in baseSeconds. With the sky point
     /// 20 units away the speed is 20 units per second, so the climb takes one second. It is only
     /// recomputed when leaving IN_GAME, so a reversal mid-flight reuses it.

@@ -224,6 +224,15 @@ public class MySceneManager : MonoBehaviour
         currentState = State.NORMAL;
     }
 
+    // Closing the menu resumes the game, unless the top view keeps it paused
+    private static void ResumeGameAfterMenu()
+    {
+        if (!CameraMovementTopView.TopViewIsShowing())
+        {
+            ResumeGame();
+        }
+    }
+
     // Subscribe to relevant events dispatched by other objects
     private void SubscribeToEvents()
     {
@@ -231,7 +240,7 @@ public class MySceneManager : MonoBehaviour
         CameraMovementTopView.OnGameViewEnter += ResumeGame;
 
         Menu.OnMenuEnter += PauseGame;
-        Menu.OnMenuExit += ResumeGame;
+        Menu.OnMenuExit += ResumeGameAfterMenu;
 
         DeathManager.OnPlayerDeathSlow += PauseGame;
         DeathManager.OnPlayerDeathQuick += ReloadSceneOnPlayerDeath;
@@ -246,7 +255,7 @@ public class MySceneManager : MonoBehaviour
         CameraMovementTopView.OnGameViewEnter -= ResumeGame;
 
         Menu.OnMenuEnter -= PauseGame;
-        Menu.OnMenuExit -= ResumeGame;
+        Menu.OnMenuExit -= ResumeGameAfterMenu;
 
         DeathManager.OnPlayerDeathSlow -= PauseGame;
         DeathManager.OnPlayerDeathQuick -= ReloadSceneOnPlayerDeath;
