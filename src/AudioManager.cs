@@ -112,10 +112,10 @@ public class AudioManager : MonoBehaviour
     }
 
     private IEnumerator RepeatSoundtrack() {
-        float silenceMinutes = 120f;
+        float silenceSeconds = 120f;
         while (true) {
             currentSoundtrack.source.Play();
-            yield return new WaitForSeconds(currentSoundtrack.source.clip.length + silenceMinutes);
+            yield return new WaitForSeconds(currentSoundtrack.source.clip.length + silenceSeconds);
         }
     }
 

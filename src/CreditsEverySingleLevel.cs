@@ -9,9 +9,9 @@ public class CreditsEverySingleLevel : MonoBehaviour
     private void Start()
     {
         LevelNodeStar[] allLevels = GetComponentsInChildren<LevelNodeStar>();
-        foreach (LevelNodeStar budo in allLevels)
+        foreach (LevelNodeStar level in allLevels)
         {
-            if (!budo.IsCompleted())
+            if (!level.IsCompleted())
             {
                 text.SetActive(false);
                 return;

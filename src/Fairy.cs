@@ -7,10 +7,10 @@ public class Fairy : MonoBehaviour
 
     public static Fairy instance;
 
-    public static Vector3 finalPosition; //(Set by preferenceDictator at Awake)
-    public static float trajectoryMaxHeight; //(Set by preferenceDictator at Awake)
-    public static float lateralSpeed; //(Set by preferenceDictator at Awake)
-    public static Vector3 startPosition; //(Set by preferenceDictator at Awake)
+    public static Vector3 finalPosition; //(Set by FairySpawner at Awake)
+    public static float trajectoryMaxHeight; //(Set by FairySpawner at Awake)
+    public static float lateralSpeed; //(Set by FairySpawner at Awake)
+    public static Vector3 startPosition; //(Set by FairySpawner at Awake)
     public static bool startAtFinalPosition;
 
     float startIntensity;
