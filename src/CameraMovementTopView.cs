@@ -119,7 +119,6 @@ public class CameraMovementTopView : MonoBehaviour
 
     private IEnumerator TopViewCoroutine()
     {
-        Vector3 cameraRotation =    CameraMovement.instance.transform.rotation.eulerAngles;
         // The target is offset by the child camera's local Euler angles, so the child camera's own
         // tilt is taken out of the rig's final rotation.
         Quaternion quaternionToSkyView = Quaternion.Euler(cameraRotationInSky.eulerAngles-mainCamera.localEulerAngles);
@@ -130,9 +129,7 @@ public class CameraMovementTopView : MonoBehaviour
 
     private IEnumerator GameViewCoroutine()
     {
-        var quaternionFromSkyView = savedCameraRotation;
-        
-        yield return MoveCamera(playerBody.position, quaternionFromSkyView);
+        yield return MoveCamera(playerBody.position, savedCameraRotation);
         currentState = State.IN_GAME;
         OnGameViewEnter(); 
     }

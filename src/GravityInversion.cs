@@ -50,7 +50,6 @@ public class GravityInversion : MonoBehaviour
     private IEnumerator Rotate(float targetAngle)
     {
         float currentAngle = Utilities.NormalizeAngle(transform.localEulerAngles.z);
-        Utilities.NormalizeAngle(targetAngle);
 
         float angularSpeed = 180;
         // The sign of the difference sets the direction. At 180 degrees per second, a flip from 0

@@ -237,10 +237,9 @@ public class PlayerFlashlight : MonoBehaviour
     /// <param name="speed">stepSize</param>
     private IEnumerator ChangeBatteryLevel(float finalBatteryLevel, float speed)
     {
-        float initalBatteryLevel = currentBatteryLevel;
         float sign = Mathf.Sign(speed);
 
-        float level = initalBatteryLevel;
+        float level = currentBatteryLevel;
         // The sign of speed picks the direction. If the level is already past the target, the loop
         // is skipped and the level snaps to it.
         while (sign * level < sign * finalBatteryLevel)
