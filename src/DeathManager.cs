@@ -29,7 +29,7 @@ public class DeathManager : MonoBehaviour
     public float durationRefill = 4f;
     public float darkThreshold = 0.1f;
 
-    private const float jumpCost = 0.5f;
+    public const float jumpCost = 0.5f;
 
     private ColorCheck cc;
 

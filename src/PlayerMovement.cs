@@ -283,7 +283,7 @@ public class PlayerMovement : MonoBehaviour
                 }
                 else
                 {
-                    DeathManager.instance.health -= 0.5f;
+                    DeathManager.instance.health -= DeathManager.jumpCost;
                     velocity.y = JumpSpeed();
                     GroundCheck.instance.isGrounded = false;
                 }
